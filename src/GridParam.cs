@@ -649,7 +649,7 @@ namespace System.Windows.GridCtrl
                     items.Add(item);
                 }
             }
-            m_DictComboSrc[comboxName] = itemArray;
+            m_DictComboSrc[comboxName] = items.ToArray();
         }
 
         public void RegisterComboBoxDataSource(string comboxName, List<ComboxItem> itemList)
@@ -772,6 +772,11 @@ namespace System.Windows.GridCtrl
         private DataGridViewSelectionMode m_SelectMode = DataGridViewSelectionMode.RowHeaderSelect;
         private void m_DataGrid_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex >= 0 && CellClicked != null)
+            {
+                DataGridViewCell cell = m_Dgv.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                CellClicked(m_Dgv, new GridParamCellEventArgs() { GridCell = cell, ParaData = GetsParam(cell) });
+            }
             // In this mode, a click on column 0 selects the whole row and opens no editor. Other
             // columns return to the configured selection mode only when this mode is off.
             if (m_FirstColumnSelectMode)
@@ -841,7 +846,6 @@ namespace System.Windows.GridCtrl
                             m_NupdCtrl.Value = (value >= m_NupdCtrl.Minimum && value <= m_NupdCtrl.Maximum) ? value : m_NupdCtrl.Minimum;
                         }
                         m_EditCtrl = m_NupdCtrl;
-                        this.BindExt(m_NupdCtrl, true);
                         break;
 
                     case CtrlStyle.Text:
