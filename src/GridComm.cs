@@ -51,7 +51,8 @@ namespace System.Windows.GridCtrl
                 {
                     freqRet = freq;
                 }
-                else if (freqTime1 <= freqTime2)
+                // The grid whose nearest step lies closer wins.
+                else if (Math.Min(freqTime1, 5000 - freqTime1) <= Math.Min(freqTime2, 6250 - freqTime2))
                 {
                     if (freqTime1 < 2500)
                     {

@@ -172,7 +172,7 @@ namespace System.Windows.GridCtrl
             {
                 // Only rows inside the current row count are selected. A negative index throws
                 // inside the try and is ignored, so the selection stays as it was.
-                if (m_Dgv.CurrentRow.Index != value)
+                if (this.CurrentRowIndex != value)
                 {
                     try
                     {
@@ -269,7 +269,6 @@ namespace System.Windows.GridCtrl
                 return m_AllowMultiSelect; 
             }
             set {
-                Trace.Assert(null != m_Dgv, "Can not set property before initializing GridParam.");
                 if (m_Dgv != null)
                 {
                     m_Dgv.MultiSelect = value; 
@@ -344,10 +343,10 @@ namespace System.Windows.GridCtrl
                 case CtrlStyle.HTextBox:
                     decimal value;
                     decimal.TryParse(para.ParamValue, out value);
-                    // The cell shows the value with DotLength decimals. An unparsable value shows
-                    // as zero, so "abc" with DotLength 2 displays "0.00". ParamValue itself is
-                    // left as given.
-                    cell.Value = value.ToString("f" + para.DotLength);
+                    // The cell shows the value with DotLength decimals, or a hex value as stored. An
+                    // unparsable value shows as zero, so "abc" with DotLength 2 displays "0.00".
+                    // ParamValue itself is left as given.
+                    cell.Value = para.IsHexShow ? para.ParamValue : value.ToString("f" + para.DotLength);
                     para.ShowValue = para.ParamValue;
                     break;
                 case CtrlStyle.DateTime:
@@ -830,13 +829,12 @@ namespace System.Windows.GridCtrl
                         {
                             
                             value  = new decimal(0);
-                            // In hex mode the stored text must first parse as a decimal integer,
-                            // or a FormatException is thrown. The same digits are then read as
-                            // hex, so "10" becomes 16.
+                            // In hex mode the stored text must parse as a hex integer, or a
+                            // FormatException is thrown. So "10" becomes 16 and "1A" 26.
                             if (para.IsHexShow)
                             {
                                 int intVal = 0;
-                                if (!int.TryParse(para.ParamValue, out intVal))
+                                if (!int.TryParse(para.ParamValue, System.Globalization.NumberStyles.HexNumber, null, out intVal))
                                 {
                                     throw new FormatException("String '" + para.ParamValue + "' can not convert to Int32.");
                                 }
@@ -1042,6 +1040,9 @@ namespace System.Windows.GridCtrl
             }
             if (m_EditCell != null)
             {
+                // Leave is detached before the editor is hidden below, or hiding the focused
+                // editor would commit a second time.
+                m_EditCtrl.Leave -= new EventHandler(InputCtrlFocusLeaved);
                 int rowIndex = m_EditCell.RowIndex;
                 object cellShowValue = null;
                 Param data = m_EditCell.Tag as Param;
@@ -1052,7 +1053,8 @@ namespace System.Windows.GridCtrl
                         data.ParamValue = m_EditCtrl.Text;
                         break;
                     case CtrlStyle.Numeric:
-                        data.ParamValue = m_NupdCtrl.Value.ToString("f" + data.DotLength);
+                        // A hex Param is stored in hex digits, as the click reads it.
+                        data.ParamValue = data.IsHexShow ? Convert.ToInt32(m_NupdCtrl.Value).ToString("X") : m_NupdCtrl.Value.ToString("f" + data.DotLength);
                         cellShowValue = data.ParamValue;
                         break;
                     case CtrlStyle.Combox:

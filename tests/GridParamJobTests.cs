@@ -3,7 +3,9 @@ namespace GridCtrl.Tests
     using System;
     using System.Collections.Generic;
     using System.Core.Commons;
+    using System.Diagnostics;
     using System.Drawing;
+    using System.IO;
     using System.Linq;
     using System.Windows.Forms;
     using System.Windows.Forms.Components;
@@ -38,8 +40,12 @@ namespace GridCtrl.Tests
                 });
                 grid.ColumnPerCharWidth = 5;
                 grid.SelectMode = DataGridViewSelectionMode.CellSelect;
-                grid.ConstructGrid();
+                StringWriter traced = new StringWriter();
+                TextWriterTraceListener listener = new TextWriterTraceListener(traced);
+                Trace.Listeners.Add(listener);
                 grid.AllowMultiSelect = true;
+                Trace.Listeners.Remove(listener);
+                grid.ConstructGrid();
 
                 DataGridView dgv = form.Controls.OfType<DataGridView>().Single();
                 Assert.Equal(new string[] { "Name", "RxFreq", "Id" }, dgv.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
@@ -49,6 +55,7 @@ namespace GridCtrl.Tests
                 Assert.False(dgv.Columns[2].Visible);
                 Assert.Equal(DataGridViewSelectionMode.CellSelect, dgv.SelectionMode);
                 Assert.True(dgv.MultiSelect);
+                Assert.Equal(string.Empty, traced.ToString());
             }
         }
 

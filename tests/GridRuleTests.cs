@@ -17,9 +17,9 @@ namespace GridCtrl.Tests
         [Theory]
         [InlineData(400.125, 400.125)]      // on a step
         [InlineData(433.3305, 433.33)]      // nearer a 5 kHz step, down
-        [InlineData(433.318, 433.32)]       // nearer a 5 kHz step, up
+        [InlineData(433.3345, 433.335)]     // nearer a 5 kHz step, up
         [InlineData(433.332, 433.33125)]    // nearer a 6.25 kHz step, down
-        [InlineData(433.3345, 433.3375)]    // nearer a 6.25 kHz step, up
+        [InlineData(433.318, 433.31875)]    // nearer a 6.25 kHz step, up
         [InlineData(399, 400.005)]          // below the band
         [InlineData(470, 470)]              // at the top of the band
         [InlineData(480, 470)]              // above the band
@@ -66,13 +66,18 @@ namespace GridCtrl.Tests
                 t.Click(0, 8);
                 Assert.False(t.Editor<TextBox>().Visible);
 
-                // A hex Param's digits are read as hex; text that is no integer throws.
-                t.Grid.SetCellValue(0, 2, new Param() { ParamValue = "10", EditType = CtrlStyle.Numeric, MaxValue = 255, IsHexShow = true });
+                // A hex Param's digits are read, shown and stored as hex; text that is no hex throws.
+                Param hex = new Param() { ParamValue = "1A", EditType = CtrlStyle.Numeric, MaxValue = 255, Step = 1, IsHexShow = true };
+                t.Grid.SetCellValue(0, 2, hex);
+                Assert.Equal("1A", t.Dgv.Rows[0].Cells[2].Value);
                 t.Click(0, 2);
                 Assert.True(t.Editor<NumericUpDown>().Hexadecimal);
-                Assert.Equal(16, t.Editor<NumericUpDown>().Value);
+                Assert.Equal(26, t.Editor<NumericUpDown>().Value);
+                t.Editor<NumericUpDown>().UpButton();
+                Assert.Equal("1B", hex.ParamValue);
+                Assert.Equal("1B", t.Dgv.Rows[0].Cells[2].Value);
 
-                t.Grid.SetCellValue(0, 2, new Param() { ParamValue = "1A", EditType = CtrlStyle.Numeric, MaxValue = 255, IsHexShow = true });
+                t.Grid.SetCellValue(0, 2, new Param() { ParamValue = "1G", EditType = CtrlStyle.Numeric, MaxValue = 255, IsHexShow = true });
                 Exception ex = Record.Exception(() => t.Click(0, 2));
                 Assert.IsType<FormatException>(ex.InnerException);
             }
