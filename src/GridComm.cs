@@ -31,48 +31,48 @@ namespace System.Windows.GridCtrl
             double freqMin = GridComm.FREQ_MIN * 1000000;
             // Default result, returned unchanged if the rounding throws. Division is in double, so
             // this equals freqMin plus 5 kHz.
-            double freqRet = (freqMin / 5000) * 5000 + 5000;
+            double freqRet = (freqMin / FREQ_TIME1) * FREQ_TIME1 + FREQ_TIME1;
             try
             {
                 if (freq < freqMin)
                 {
                     // Below the band, snaps to the first 5 kHz step above the minimum.
-                    freq = ((1 + (int)(freqMin / 5000d)) * FREQ_TIME1);
+                    freq = ((1 + (int)(freqMin / FREQ_TIME1)) * FREQ_TIME1);
                 }
                 else if (freq >= freqMax)
                 {
                     // At or above the maximum, takes the highest 6.25 kHz step not above it. For
                     // example, 470 MHz stays 470 MHz.
-                    freq = ((int)(freqMax / 6250d)) * FREQ_TIME2;
+                    freq = ((int)(freqMax / FREQ_TIME2)) * FREQ_TIME2;
                 }
-                double freqTime1 = freq % 5000;
-                double freqTime2 = freq % 6250;
+                double freqTime1 = freq % FREQ_TIME1;
+                double freqTime2 = freq % FREQ_TIME2;
                 if (0 == freqTime1 || 0 == freqTime2)
                 {
                     freqRet = freq;
                 }
                 // The grid whose nearest step lies closer wins.
-                else if (Math.Min(freqTime1, 5000 - freqTime1) <= Math.Min(freqTime2, 6250 - freqTime2))
+                else if (Math.Min(freqTime1, FREQ_TIME1 - freqTime1) <= Math.Min(freqTime2, FREQ_TIME2 - freqTime2))
                 {
                     if (freqTime1 < 2500)
                     {
 
-                        freqRet = ((int)(freq / 5000)) * FREQ_TIME1;
+                        freqRet = ((int)(freq / FREQ_TIME1)) * FREQ_TIME1;
                     }
                     else
                     {
-                        freqRet = (1 + (int)(freq / 5000)) * 5000;
+                        freqRet = (1 + (int)(freq / FREQ_TIME1)) * FREQ_TIME1;
                     }
                 }
                 else
                 {
                     if (freqTime2 < 3125)
                     {
-                        freqRet = ((int)(freq / 6250)) * FREQ_TIME2;
+                        freqRet = ((int)(freq / FREQ_TIME2)) * FREQ_TIME2;
                     }
                     else
                     {
-                        freqRet = (1 + (int)(freq / 6250)) * FREQ_TIME2;
+                        freqRet = (1 + (int)(freq / FREQ_TIME2)) * FREQ_TIME2;
                     }
                 }
             }
