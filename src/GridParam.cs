@@ -2,7 +2,6 @@ namespace System.Windows.GridCtrl
 {
     using System;
     using System.Collections.Generic;
-    using System.Diagnostics;
     using System.Drawing;
     using System.Windows.Forms;
     using System.Windows.Forms.Components;
@@ -69,8 +68,7 @@ namespace System.Windows.GridCtrl
             for (int i = 0; i < m_ColNames.Length; i++)
             {
                 DataShownGridColumn dscol = m_ColNames[i];
-                DataGridViewColumn col = null;
-                col = new DataGridViewTextBoxColumn(); 
+                DataGridViewColumn col = new DataGridViewTextBoxColumn();
                 col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
                 col.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
 
@@ -292,7 +290,7 @@ namespace System.Windows.GridCtrl
             int newRowIndex = -1; 
             // A cap of 0 means no limit. At the cap, AddRow adds nothing and returns -1, whereas
             // insert and paste trim rows from the tail instead.
-            if (m_MaxRowsCount != 0 && m_MaxRowsCount == (uint)m_Dgv.Rows.Count)
+            if (m_MaxRowsCount != 0 && m_MaxRowsCount == m_Dgv.Rows.Count)
             {
                 return newRowIndex;
             }
@@ -432,13 +430,11 @@ namespace System.Windows.GridCtrl
             //How many row can insert 
             if (m_MaxRowsCount != 0)
             {
-                int exceedNum = 0;
                 //delete the un_showed rows at the tail
                 while (m_Dgv.Rows.Count > m_MaxRowsCount)
                 {
                     int rowIndex = m_Dgv.Rows.Count - 1;
                     m_Dgv.Rows.RemoveAt(rowIndex);
-                    exceedNum++;
                     if (RowDeleted != null)
                     {
                         RowDeleted(this, new GridParamRowEventArgs()
@@ -494,11 +490,9 @@ namespace System.Windows.GridCtrl
 
         public int InsertRow(Param[] colParams)
         {
-            int rowIndex = CurrentRowIndex;
-
             // There must be a current row. The new row goes above it and takes its index, pushing
             // the current row down by one.
-            rowIndex = m_Dgv.CurrentRow.Index;
+            int rowIndex = m_Dgv.CurrentRow.Index;
             DataGridViewRow newRow = new DataGridViewRow();
             newRow.Height = ROW_HEIGHT;
             newRow.CreateCells(m_Dgv);
@@ -819,16 +813,14 @@ namespace System.Windows.GridCtrl
                         // The limits are converted through float into decimal. Value starts at
                         // Minimum so that an empty or out-of-range value lands on Minimum rather
                         // than throwing.
-                        m_NupdCtrl.Maximum = (decimal)(float)para.MaxValue;
-                        m_NupdCtrl.Minimum = (decimal)(float)para.MinValue;
-                        m_NupdCtrl.Increment = (decimal)(float)para.Step;
+                        m_NupdCtrl.Maximum = (decimal)para.MaxValue;
+                        m_NupdCtrl.Minimum = (decimal)para.MinValue;
+                        m_NupdCtrl.Increment = (decimal)para.Step;
                         m_NupdCtrl.DecimalPlaces = para.DotLength;
                         m_NupdCtrl.Hexadecimal = para.IsHexShow;
                         m_NupdCtrl.Value = m_NupdCtrl.Minimum;
                         if (!string.IsNullOrEmpty(para.ParamValue))
                         {
-                            
-                            value  = new decimal(0);
                             // In hex mode the stored text must parse as a hex integer, or a
                             // FormatException is thrown. So "10" becomes 16 and "1A" 26.
                             if (para.IsHexShow)
@@ -856,9 +848,9 @@ namespace System.Windows.GridCtrl
                     case CtrlStyle.HTextBox:
                         this.BindExt(m_HtxtCtrl, false);
                         decimal.TryParse(para.ParamValue, out value);
-                        m_HtxtCtrl.Minimum = (decimal)(float)para.MinValue;
-                        m_HtxtCtrl.Maximum = (decimal)(float)para.MaxValue;
-                        m_HtxtCtrl.DecimalPlaces = para.DotLength; ;
+                        m_HtxtCtrl.Minimum = (decimal)para.MinValue;
+                        m_HtxtCtrl.Maximum = (decimal)para.MaxValue;
+                        m_HtxtCtrl.DecimalPlaces = para.DotLength;
                         m_HtxtCtrl.IsDigital = true;
                         m_HtxtCtrl.Text = value.ToString("f" + para.DotLength);
                         m_HtxtCtrl.ClearWhenDelete = false;
@@ -932,7 +924,7 @@ namespace System.Windows.GridCtrl
                         int checkInt;
                         int.TryParse(para.ParamValue, out checkInt);
                         m_EditCtrl = m_CkboxCtrl;
-                        m_CkboxCtrl.Checked = (0 == checkInt) ? false : true;
+                        m_CkboxCtrl.Checked = 0 != checkInt;
                         break;
                 }
 
@@ -1020,7 +1012,7 @@ namespace System.Windows.GridCtrl
                 ctrl.KeyDown -= new KeyEventHandler(TextCtrlKeyDown);
                 ctrl.TextChanged -= new EventHandler(InputCtrlTextChanged);
 
-                (sender as Control).Visible = false;
+                ctrl.Visible = false;
                 InputCtrlTextChanged(sender, e);
             }
         }
