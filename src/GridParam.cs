@@ -355,7 +355,7 @@ namespace System.Windows.GridCtrl
                     {
                         m_ComboCtrl.DataSource = null; m_ComboCtrl.Items.Clear();
 
-                        string comboxkey = string.Empty, comboxval = string.Empty, orignalComboxKey = string.Empty;
+                        string firstItemText = string.Empty, comboxval = string.Empty, firstItemKey = string.Empty;
                         if (m_DictComboSrc.ContainsKey(para.ComboxName))
                         {
                             ComboxItem[] cmbItems = m_DictComboSrc[para.ComboxName];
@@ -371,10 +371,10 @@ namespace System.Windows.GridCtrl
                                 }
                             }
                             // Registration rejects empty arrays, so item 0 always exists here. It
-                            // is the fallback: comboxkey holds that item's display Value and
-                            // orignalComboxKey holds its Key.
-                            orignalComboxKey = cmbItems[0].Key;
-                            comboxkey = cmbItems[0].Value;
+                            // is the fallback: firstItemText holds that item's display Value and
+                            // firstItemKey holds its Key.
+                            firstItemKey = cmbItems[0].Key;
+                            firstItemText = cmbItems[0].Value;
                         }
                         if (string.IsNullOrEmpty(comboxval))
                         {
@@ -385,8 +385,8 @@ namespace System.Windows.GridCtrl
                             {
                                 CmbUtil.ConstructCombox(m_ComboCtrl, para.ComboxName, false);
                                 var item = (System.Collections.DictionaryEntry)m_ComboCtrl.Items[0];
-                                orignalComboxKey = item.Key.ToString();
-                                comboxkey = item.Value.ToString();
+                                firstItemKey = item.Key.ToString();
+                                firstItemText = item.Value.ToString();
                                 CmbUtil.SetSelectedItem(m_ComboCtrl,ComboxUtil.ComboFieldType.Code, para.ParamValue);
                                 comboxval = CmbUtil.GetSelectedText(m_ComboCtrl);
                             }
@@ -400,8 +400,8 @@ namespace System.Windows.GridCtrl
                         // then stay consistent.
                         if (string.IsNullOrEmpty(comboxval))
                         {
-                            cell.Value = comboxkey;
-                            para.ParamValue = orignalComboxKey;
+                            cell.Value = firstItemText;
+                            para.ParamValue = firstItemKey;
                         }
                         else
                         {
