@@ -9,7 +9,7 @@ namespace GridCtrl.Tests
     using Xunit;
 
     /// <summary>
-    /// The rules the jobs rest on: frequency snapping, how cells show their Params, when and how
+    /// The rules GridParam rests on: frequency snapping, how cells show their Params, when and how
     /// an editor opens, and what the frequency editor takes.
     /// </summary>
     public class GridRuleTests

@@ -13,9 +13,9 @@ namespace GridCtrl.Tests
     using Xunit;
 
     /// <summary>
-    /// One test for each job of JOBS.md, through GridParam as a program uses it.
+    /// What a program does with GridParam, one test each, through the grid as the program uses it.
     /// </summary>
-    public class GridParamJobTests
+    public class GridParamTests
     {
         private static string[] Shown(DataGridView dgv, int row)
         {
@@ -28,7 +28,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J1_BuildsGridFromColumnDefinitions()
+        public void BuildsGridFromColumnDefinitions()
         {
             using (Form form = new Form())
             {
@@ -60,7 +60,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J2_AddRowShowsEachKindUpToMaxRowsCount()
+        public void AddRowShowsEachKindUpToMaxRowsCount()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -77,7 +77,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J3_InsertRowAtIndexOrAboveCurrentTrimsTail()
+        public void InsertRowAtIndexOrAboveCurrentTrimsTail()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -97,7 +97,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J4_PasteRowAndSetCellValueOverwrite()
+        public void PasteRowAndSetCellValueOverwrite()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -113,7 +113,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J5_DeleteRowTellsRowDeletedAndThrowsOutOfRange()
+        public void DeleteRowTellsRowDeletedAndThrowsOutOfRange()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -131,7 +131,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J6_ReadsParamsBack()
+        public void ReadsParamsBack()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -148,7 +148,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J7_ClearRemovesRowsAndClosesEditor()
+        public void ClearRemovesRowsAndClosesEditor()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -164,7 +164,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J8_LockedCellIsGreyAndOpensNoEditor()
+        public void LockedCellIsGreyAndOpensNoEditor()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -182,7 +182,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J9_DropDownListsFromGridThenComboxUtil()
+        public void DropDownListsFromGridThenComboxUtil()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -202,7 +202,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J10_EditsEachKindInPlaceAndTellsOnce()
+        public void EditsEachKindInPlaceAndTellsOnce()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -243,7 +243,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J11_PositionAndSelection()
+        public void PositionAndSelection()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -267,7 +267,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J12_TellsClickAndDoubleClick()
+        public void TellsClickAndDoubleClick()
         {
             using (TestGrid t = new TestGrid())
             {
@@ -289,7 +289,7 @@ namespace GridCtrl.Tests
         }
 
         [Fact]
-        public void J13_EditorFollowsItsCellOnScroll()
+        public void EditorFollowsItsCellOnScroll()
         {
             using (TestGrid t = new TestGrid())
             {
